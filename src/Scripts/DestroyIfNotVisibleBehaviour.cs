@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DestroyIfNotVisibleBehaviour : MonoBehaviour
+{
+	void Update(){
+		if (!renderer.isVisible) {
+			Destroy (gameObject);
+		}
+	}
+}
