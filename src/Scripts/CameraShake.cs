@@ -20,7 +20,7 @@ public class SimpleShake : CameraShake {
 	private float powerOffset;
 	private bool decreasingPower;
 
-	public SimpleShake(float power, float duration, bool decreasingPower){
+	public SimpleShake(float power, float duration, bool decreasingPower = false){
 		this.power = power;
 		this.duration = duration;
 		this.decreasingPower = decreasingPower;
