@@ -27,7 +27,10 @@ public class GameTests : IDisposable
 
 	string[] Lines(string containing) { return output.ToString().Split('\n').Where(l => l.Contains(containing)).ToArray(); }
 
-	float TimeOf(string containing) { return float.Parse(Lines(containing).First().Substring(1, 5), CultureInfo.InvariantCulture); }
+	float TimeOf(string containing){
+		string line = Lines(containing).Single();
+		return float.Parse(line.Substring(1, line.IndexOf(']') - 1), CultureInfo.InvariantCulture);
+	}
 
 	[Fact]
 	public void AMelodyPlaysItsRiffsAndTheGameIsWon(){
@@ -70,6 +73,14 @@ public class GameTests : IDisposable
 		Program.Run(Start("11.28 A\n12.68 A\n17.92 A", "first", "second"), 18f);
 		Assert.Equal(2, Lines("play do ").Length);
 		Assert.Single(Lines("play la "));
+	}
+
+	[Fact]
+	public void TheNextMelodysBitAndTheWinComeAtTheTimesThatLoadMelodyComputes(){
+		Program.Run(Start("11.28 A\n12.68 A\n17.92 A", "first", "second"), 30f);
+		float firstEnd = TimeOf("play bit ") + (6 + 8) * 60f / 85f; // the count-in, then the first melody's 8 riffs
+		Assert.InRange(TimeOf("play bit2 ") - (firstEnd + 60f / 120f), -0.01f, 0.03f);
+		Assert.InRange(TimeOf("level gamesuccess") - (firstEnd + 8 * 60f / 120f + 2f), -0.01f, 0.03f);
 	}
 
 	[Fact]

@@ -30,7 +30,7 @@ public class MelodyGenerator : MonoBehaviourSingleton<MelodyGenerator> {
 			LoadNextMelody();
 		}
 
-		Invoke ("Win", lastRiffTime+2f);
+		Invoke ("Win", lastRiffTime+2f-Time.time);
 	}
 
 	void Win()
@@ -85,7 +85,7 @@ public class MelodyGenerator : MonoBehaviourSingleton<MelodyGenerator> {
 			Bump();
 			StartCoroutine("Count", riffsIntervals);	// <-- odliczanie 3,2,1
 		} else {
-			StartCoroutine(UpdateMelodyInTime(lastRiffTime+riffsIntervals, mel.bitsPerMinute, mel.bitName)); // <-- w moment zagrania pierwszego uderzenia
+			StartCoroutine(UpdateMelodyInTime(lastRiffTime+riffsIntervals-Time.time, mel.bitsPerMinute, mel.bitName)); // <-- w moment zagrania pierwszego uderzenia
 		}
 
 		for (int i = 0; i < mel.riffPoints.Count; i++) {
@@ -101,7 +101,7 @@ public class MelodyGenerator : MonoBehaviourSingleton<MelodyGenerator> {
 
 			lastRiffTime += riffsIntervals;
 
-			Invoke("Bump", lastRiffTime);
+			Invoke("Bump", lastRiffTime-Time.time);
 		}
 	}
 
