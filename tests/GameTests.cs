@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 // The game's jobs, through the levels as the example builds them, run as it runs them, read from what it prints.
-public class GameTests : IDisposable
+public partial class GameTests : IDisposable
 {
 	readonly StringWriter output = new StringWriter();
 	readonly TextWriter console = Console.Out;
