@@ -60,9 +60,10 @@ namespace UnityEngine
 			foreach (MonoBehaviour behaviour in Behaviours()) {
 				behaviour.Send("OnGUI");
 			}
-			if (string.Join(" | ", labels) != lastLabels) {
-				lastLabels = string.Join(" | ", labels);
-				Log("gui {0}", lastLabels);
+			string shown = string.Join(" | ", labels);
+			if (shown != lastLabels) {
+				lastLabels = shown;
+				Log("gui {0}", shown);
 			}
 			foreach (GameObject o in destroying.ToList()) {
 				if (!o.destroyed) {
@@ -84,6 +85,7 @@ namespace UnityEngine
 			destroying.Clear();
 			invokes.Clear();
 			coroutines.Clear();
+			pressed.Clear();
 			nextPressed.Clear();
 			touching.Clear();
 			lastLabels = string.Empty;
