@@ -45,7 +45,7 @@ namespace UnityEngine
 			copy.transform.localPosition = position;
 			copy.transform.rotation = rotation;
 			Engine.Log("instantiate {0} at ({1:0.00}, {2:0.00})", copy.name, position.x, position.y);
-			foreach (MonoBehaviour behaviour in copy.tree.SelectMany(o => o.components.OfType<MonoBehaviour>())) {
+			foreach (MonoBehaviour behaviour in copy.transform.GetComponentsInChildren<MonoBehaviour>()) {
 				behaviour.Wake();
 			}
 			return copy;
