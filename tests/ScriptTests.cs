@@ -85,10 +85,15 @@ public partial class GameTests
 	public void KeysBumpToTheBeatFlashAndSlide(){
 		var presses = StartGame();
 		Key key = KeyboardControl.Get().GetKey(0);
+		GameObject big = new GameObject("big");
+		big.transform.localScale = new Vector3(1.5f, 1.5f, 1f);
+		big.AddComponent<BitScaling>();
 		BitScaling.BumpAll();
 		Assert.Equal(1.2f, key.transform.localScale.x);
-		Program.Run(presses, Time.time + 0.3f);
+		Assert.Equal(1.8f, big.transform.localScale.x, 3);
+		Program.Run(presses, Time.time + 0.4f);
 		Assert.Equal(1f, key.transform.localScale.x);
+		Assert.Equal(1.5f, big.transform.localScale.x);
 
 		key.Triggered(true);
 		Assert.Equal(new Color(0.5f, 1f, 0.5f), key.GetComponent<SpriteRenderer>().color);
@@ -98,8 +103,9 @@ public partial class GameTests
 		Assert.Equal(Color.white, key.GetComponent<SpriteRenderer>().color);
 		Assert.Equal(-4f, key.transform.position.y);
 
+		key.Triggered(true);
 		key.activated = false;
-		Program.Run(presses, Time.time + 0.5f);
+		Program.Run(presses, Time.time + 0.6f);
 		Assert.Equal(-8f, key.transform.position.y);
 		key.activated = true;
 		Program.Run(presses, Time.time + 0.5f);

@@ -48,7 +48,7 @@ public class BitScaling : MonoBehaviour {
 	}
 
 	public void Bump(){
-		currentScale = 1.2f;
+		currentScale = baseScale * power;
 		ScaleTo (currentScale);
 	}
 

@@ -79,9 +79,9 @@ public class Key : MonoBehaviour {
 			float maxDiff = Mathf.Max(diff.r, diff.g, diff.b);
 			if(maxDiff < 0.1f){
 				spriteRenderer.color = Color.white;
-				transform.localPosition = activePosition;
+				transform.localPosition = destPosition;
 			} else {
-				transform.localPosition = activePosition + maxDiff * triggerOffset;
+				transform.localPosition = destPosition + maxDiff * triggerOffset;
 			}
 		}
 	}
