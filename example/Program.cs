@@ -78,9 +78,9 @@ public static class Program
 		KeyboardControl keyboard = MakeObject<KeyboardControl>("keyboard", 0, 0);
 		keyboard.keysBehaviours = new Key[6];
 		keyboard.keyClipsNames = new[] { "do", "re", "mi", "fa", "sol", "la" };
-		PinataGenegator pinatas = MakeObject<PinataGenegator>("pinatas", 0, 0);
-		pinatas.pinataTypes = new PinataGenegator.PinataType[6];
-		pinatas.currentConfig = new PinataGenegator.PinataBehaviourConfig();
+		PinataGenerator pinatas = MakeObject<PinataGenerator>("pinatas", 0, 0);
+		pinatas.pinataTypes = new PinataGenerator.PinataType[6];
+		pinatas.currentConfig = new PinataGenerator.PinataBehaviourConfig();
 		pinatas.pinataPrefab = MakePrefab("pinata");
 		pinatas.pinataPrefab.AddComponent<SpriteRenderer>();
 		pinatas.pinataPrefab.AddComponent<Animator>();
@@ -101,7 +101,7 @@ public static class Program
 			key.gameObject.AddComponent<BitScaling>();
 			keyboard.keysBehaviours[i] = key;
 
-			pinatas.pinataTypes[i] = new PinataGenegator.PinataType {
+			pinatas.pinataTypes[i] = new PinataGenerator.PinataType {
 				index = i,
 				mainSprite = new Sprite { name = "pinata " + i },
 				part0Sprite = new Sprite { name = "pinata " + i + " part 0" },

@@ -32,7 +32,7 @@ public class KeyboardControl : MonoBehaviourSingleton<KeyboardControl> {
 				// Obsługa pinaty
 				bool hit = false;
 				if (key.index < keyClipsNames.Length) {
-					PinataControl pinata = MonoBehaviourSingleton<PinataGenegator>.Get().KillPinata(key.index);
+					PinataControl pinata = MonoBehaviourSingleton<PinataGenerator>.Get().KillPinata(key.index);
 					if (pinata != null) {
 						hit = true;
 						MonoBehaviourSingleton<Audio>.Get().PlaySound("hit", new Audio.SoundConfig{

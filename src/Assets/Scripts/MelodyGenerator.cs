@@ -59,7 +59,7 @@ public class MelodyGenerator : MonoBehaviourSingleton<MelodyGenerator> {
 		// Uderzki w pinaty
 		for (int i = 0; i < 6; i++) {
 			if (rp.keysMakingSound[i]) {
-				MonoBehaviourSingleton<PinataGenegator>.Get().ShowPinata(i, 
+				MonoBehaviourSingleton<PinataGenerator>.Get().ShowPinata(i, 
 					MonoBehaviourSingleton<KeyboardControl>.Get().keyClipsNames[i]);
 			}
 		}
@@ -90,7 +90,7 @@ public class MelodyGenerator : MonoBehaviourSingleton<MelodyGenerator> {
 
 		for (int i = 0; i < mel.riffPoints.Count; i++) {
 			// W polowie pokazywania piniaty
-			PinataGenegator.PinataBehaviourConfig pbc = MonoBehaviourSingleton<PinataGenegator>.Get().currentConfig;
+			PinataGenerator.PinataBehaviourConfig pbc = MonoBehaviourSingleton<PinataGenerator>.Get().currentConfig;
 			float pinataHalf = (pbc.showDuration - pbc.activeDurationStart) / 2f;
 			float half = lastRiffTime + pinataHalf;
 

@@ -10,8 +10,8 @@ public class PinataControl : MonoBehaviour {
 
 	public SpriteRenderer highlightRenderer;
 
-	public PinataGenegator.PinataBehaviourConfig config;
-	public PinataGenegator.PinataType type;
+	public PinataGenerator.PinataBehaviourConfig config;
+	public PinataGenerator.PinataType type;
 
 	static float showDestOffset = -2.4f;
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-public class PinataGenegator : MonoBehaviourSingleton<PinataGenegator> {
+public class PinataGenerator : MonoBehaviourSingleton<PinataGenerator> {
 
 	[System.Serializable]
 	public class PinataType {
