@@ -15,13 +15,13 @@ public class FatsoGenerator : MonoBehaviourSingleton<FatsoGenerator> {
 	// Update is called once per frame
 	void Update () {
 		if (!end) {
-			bool emptyString = true;
+			bool allFatsosGone = true;
 			foreach (var fat in fatsos) {
 				if (fat != null) {
-					emptyString = false;
+					allFatsosGone = false;
 				}
 			}
-			if(emptyString){
+			if(allFatsosGone){
 				end = true;
 				Invoke ("Die", 2f);
 			}

@@ -74,8 +74,8 @@ public class PinataControl : MonoBehaviour {
 				ChangePhase(Phase.ACTIVE);
 			}
 
-			float anAD = config.showDuration - config.activeDurationStart;
-			if (phase == Phase.ACTIVE && Time.time > startActiveTime + anAD) {
+			float activeDuration = config.showDuration - config.activeDurationStart;
+			if (phase == Phase.ACTIVE && Time.time > startActiveTime + activeDuration) {
 				ChangePhase(Phase.DROP);
 			}
 		} else if (phase == Phase.DROP) {
