@@ -82,7 +82,7 @@ public class Audio : MonoBehaviourSingleton<Audio>
 		t.parent = this.transform;
 		DontDestroyOnLoad (t.gameObject);
 		t.audio.clip = clip;
-		t.audio.pan = (pos).x / CameraBounds.Get ().width / 2f;
+		t.audio.pan = pos.x / CameraBounds.Get ().width / 2f;
 
 
 		if (config.volumeDownIfDuplicated) {

@@ -5,8 +5,7 @@ public class Singleton <T> where T : new() {
 	
 	public static T Get() {
 		if (m_singleton == null) {
-			T new_object = new T();
-			m_singleton = new_object;
+			m_singleton = new T();
 		}
 		return m_singleton;
 	}

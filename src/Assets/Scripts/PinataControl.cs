@@ -43,7 +43,7 @@ public class PinataControl : MonoBehaviour {
 	void Awake () {
 		spriteRenderer = GetComponent<SpriteRenderer>();
 		startY = transform.position.y;
-		transform.rotation = Quaternion.Euler(0, 0, (float)Random.Range(0, 360));
+		transform.rotation = Quaternion.Euler(0, 0, Random.Range(0, 360));
 		rotationSpeed = ((Random.value > 0.5f) ? -1 : 1) * Random.Range(50, 120);
 
 		animator = GetComponent<Animator>();
@@ -121,8 +121,7 @@ public class PinataControl : MonoBehaviour {
 	void Drop () {
 		Deactivate();
 		collider2D.enabled = true;
-		SpriteRenderer spr = GetComponent<SpriteRenderer>();
-		spr.color = Color.white;
+		spriteRenderer.color = Color.white;
 
 		Rigidbody2D rb = gameObject.AddComponent<Rigidbody2D>();
 		rb.gravityScale = 2f;
