@@ -146,7 +146,7 @@ public class PinataControl : MonoBehaviour {
 
 		SpriteRenderer spr = tr.gameObject.AddComponent<SpriteRenderer>();
 		spr.sprite = sprite;
-		spr.sortingLayerName = GetComponent<SpriteRenderer>().sortingLayerName;
+		spr.sortingLayerName = spriteRenderer.sortingLayerName;
 
 		Rigidbody2D rb = tr.gameObject.AddComponent<Rigidbody2D>();
 		rb.AddForce(Random.insideUnitCircle.normalized*1500);
